@@ -31,9 +31,9 @@ namespace ExampleHost
 
             Console.WriteLine ("Commands: details, delete, quit");
             string command;
-            while ((command = Console.ReadLine ()) != null && command.Trim () != "quit")
+            while ((command = Console.ReadLine ()?.Trim ()) != null && command != "quit")
             {
-                if (command.Trim () == "details")
+                if (command == "details")
                 {
                     foreach (Group group in plugin.GetAdditionalComputerDetails ())
                     {
@@ -43,7 +43,7 @@ namespace ExampleHost
                             Console.WriteLine (String.Format ("  {0}: {1}", item.Title, item.Subtitle));
                         }
                     }
-                } else if (command.Trim () == "delete")
+                } else if (command == "delete")
                 {
                     // The user deleted the waiting notification on a device.
                     notificationWaiting = false;
