@@ -11,7 +11,7 @@ namespace ELLEDEX.Monitor.Client
         /// <summary>
         /// Returns the group's title
         /// </summary>
-        public   string    Title {
+        public string Title {
             get {
                 return this.title;
             }
