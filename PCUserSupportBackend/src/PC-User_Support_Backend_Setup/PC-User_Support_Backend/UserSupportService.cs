@@ -26,8 +26,7 @@ namespace UserSupport
             if (UserSupport.GetInstance ().CanSendNotifications)
             {
                 UserSupport.GetInstance ().Trace (string.Format ("Sending notification to all devices with message: \n{0}\nPriority: {1}", Message, Priority));
-                bool sent = UserSupport.GetInstance ().SendNotificationToAllDevices (Message, Priority);
-                return sent;
+                return UserSupport.GetInstance ().SendNotificationToAllDevices (Message, Priority);
             }
             else
             {
